@@ -20,7 +20,7 @@ namespace AutoUpdaterV2
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmMain));
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.txtMsg = new System.Windows.Forms.RichTextBox();
+            this.txtMsg = new AutoUpdaterV2.MsgRichTextBox();
             this.bgwAutoCheckAndDown = new System.ComponentModel.BackgroundWorker();
             this.bgwCopyFiles = new System.ComponentModel.BackgroundWorker();
             this.timerAutoCopy = new System.Windows.Forms.Timer(this.components);
@@ -28,6 +28,7 @@ namespace AutoUpdaterV2
             this.lblSoftTitle = new System.Windows.Forms.Label();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.btnClose = new System.Windows.Forms.Button();
+            this.notifyIcon1 = new System.Windows.Forms.NotifyIcon(this.components);
             this.groupBox1.SuspendLayout();
             this.panel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
@@ -112,6 +113,13 @@ namespace AutoUpdaterV2
             this.btnClose.UseVisualStyleBackColor = true;
             this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
             // 
+            // notifyIcon1
+            // 
+            this.notifyIcon1.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIcon1.Icon")));
+            this.notifyIcon1.Text = "在线升级";
+            this.notifyIcon1.Visible = true;
+            this.notifyIcon1.Click += new System.EventHandler(this.notifyIcon1_Click);
+            // 
             // frmMain
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
@@ -141,7 +149,7 @@ namespace AutoUpdaterV2
         #endregion
 
         private System.Windows.Forms.GroupBox groupBox1;
-        private System.Windows.Forms.RichTextBox txtMsg;
+        private AutoUpdaterV2.MsgRichTextBox txtMsg;
         private System.ComponentModel.BackgroundWorker bgwAutoCheckAndDown;
         private System.ComponentModel.BackgroundWorker bgwCopyFiles;
         private System.Windows.Forms.Timer timerAutoCopy;
@@ -149,5 +157,6 @@ namespace AutoUpdaterV2
         private System.Windows.Forms.Label lblSoftTitle;
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.Button btnClose;
+        private System.Windows.Forms.NotifyIcon notifyIcon1;
     }
 }

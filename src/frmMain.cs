@@ -63,7 +63,7 @@ namespace AutoUpdaterV2
             this.Text = programTitle + "-在线升级";
 
             //下载主程序的Temp文件夹
-            string autoDownPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\AutoUpdateDownloadTemp";
+            string autoDownPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "AutoUpdateDownloadTemp");
 
             //清理 1月前的 日志
             ClearLog();
@@ -104,9 +104,9 @@ namespace AutoUpdaterV2
             {
                 List<FileInfo> listFiles = new List<FileInfo>();
 
-                if (System.IO.Directory.Exists("log\\AutoUpdaterV2"))
+                if (System.IO.Directory.Exists(Path.Combine("log", "AutoUpdaterV2")))
                 {
-                    listFiles = GetAllFilesInDirectory("log\\AutoUpdaterV2");
+                    listFiles = GetAllFilesInDirectory(Path.Combine("log", "AutoUpdaterV2"));
                     //遍历文件夹里
                     foreach (FileInfo file in listFiles)
                     {
@@ -270,7 +270,7 @@ namespace AutoUpdaterV2
 
             try
             {
-                string autoDownPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\AutoUpdateDownloadTemp";
+                string autoDownPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "AutoUpdateDownloadTemp");
                 if (Directory.Exists(autoDownPath))
                 {
                     Directory.Delete(autoDownPath, true);
@@ -338,7 +338,7 @@ namespace AutoUpdaterV2
         {
             try
             {
-                string root = Path.GetFullPath(folder).TrimEnd('\\', '/') + "\\";
+                string root = Path.GetFullPath(folder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
                 string full = Path.GetFullPath(path);
                 return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
             }
@@ -532,13 +532,13 @@ namespace AutoUpdaterV2
                 //下载完成后执行这里更新
                 try
                 {
-                    string autoDownPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\AutoUpdateDownloadTemp";
+                    string autoDownPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "AutoUpdateDownloadTemp");
 
                     //判断更新模块是否已经下载
                     if (File.Exists(autoDownPath + "\\MusicUpdater.exe"))
                     {
                         //从AUTOE更新模块的 Temp 启动AUTOE更新模块
-                        Process.Start(autoDownPath + "\\MusicUpdater.exe");
+                        Process.Start(Path.Combine(autoDownPath, "MusicUpdater.exe"));
                     }
                     log.log("-即将启动覆盖更新模块,本程序将退出");
                     Environment.Exit(0);
@@ -551,7 +551,7 @@ namespace AutoUpdaterV2
                 //此客户端已经是最新版本
                 try
                 {
-                    string programExe = ProgramPath + "\\" + programName;
+                    string programExe = Path.Combine(ProgramPath, programName);
                     if (File.Exists(programExe))
                     {
                         Process.Start(programExe);
@@ -635,7 +635,7 @@ namespace AutoUpdaterV2
 
             try
             {
-                Process.Start(ProgramPath + "\\MusicUpdater.exe");
+                Process.Start(Path.Combine(ProgramPath, "MusicUpdater.exe"));
                 log.log("-重启应用程序所在主目录的更新程序" + ProgramPath + "\\MusicUpdater.exe");
                 log.log("退出Temp里的更新程序");
                 Environment.Exit(0);
