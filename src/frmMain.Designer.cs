@@ -69,7 +69,7 @@ namespace AutoUpdaterV2
             // timerAutoCopy
             // 
             this.timerAutoCopy.Interval = 1000;
-            this.timerAutoCopy.Tick += new System.EventHandler(this.timerAutoCoup_Tick);
+            this.timerAutoCopy.Tick += new System.EventHandler(this.timerAutoCopy_Tick);
             // 
             // panel1
             // 

@@ -644,7 +644,7 @@ namespace AutoUpdaterV2
             #endregion
         }
 
-        private void timerAutoCoup_Tick(object sender, EventArgs e)
+        private void timerAutoCopy_Tick(object sender, EventArgs e)
         {
             try
             {
