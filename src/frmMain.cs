@@ -288,11 +288,11 @@ namespace AutoUpdaterV2
                             txtMsg.AppendText("\r\n\r\n" + DateTime.Now.ToString() + "-" + file.FilePath + "下载失败");
                             return;
                         }
-                        string dirName = autoDownPath + @"\" + file.FilePath;
-                        string var = dirName.Substring(0, dirName.LastIndexOf("\\"));
-                        if (!Directory.Exists(var))
+                        string filePath = autoDownPath + @"\" + file.FilePath;
+                        string dirName = filePath.Substring(0, filePath.LastIndexOf("\\"));
+                        if (!Directory.Exists(dirName))
                         {
-                            Directory.CreateDirectory(var);
+                            Directory.CreateDirectory(dirName);
                         }
 
                         //下载文件
@@ -393,8 +393,8 @@ namespace AutoUpdaterV2
         {
             try
             {
-                string cmdpath = Application.StartupPath + "\\localfiles.xml";
-                if (!File.Exists(cmdpath))
+                string localXmlPath = Application.StartupPath + "\\localfiles.xml";
+                if (!File.Exists(localXmlPath))
                 {
                     CreateLocalFilesToXML();
                 }
@@ -489,16 +489,16 @@ namespace AutoUpdaterV2
                 var files = Directory.GetFiles(path).ToList();
 
                 //去除了当前PDB文件
-                bool isHaComplete = false;
-                while (!isHaComplete)
+                bool isComplete = false;
+                while (!isComplete)
                 {
-                    isHaComplete = true;
+                    isComplete = true;
                     for (int i = 0; i < files.Count; i++)
                     {
                         if (files[i].IndexOf(".pdb") > 0)
                         {
                             files.RemoveAt(i);
-                            isHaComplete = false;
+                            isComplete = false;
                             break;
                         }
                     }
@@ -570,8 +570,8 @@ namespace AutoUpdaterV2
                 //由于网络问题或其他问题无法更新
                 try
                 {
-                    frmMsg master = new frmMsg("升级过程出现问题，请稍后再试！\r\n\r\n如果一直不能正常升级，请联系开发商！", 1);
-                    master.Show();
+                    frmMsg msgForm = new frmMsg("升级过程出现问题，请稍后再试！\r\n\r\n如果一直不能正常升级，请联系开发商！", 1);
+                    msgForm.Show();
                 }
                 catch { }
             }
