@@ -7,7 +7,6 @@ using System.IO;
 using System.Text;
 using System.Diagnostics;
 using System.Xml;
-using AutoUpdaterV2;
 using System.Runtime.InteropServices;
 using System.Net;
 namespace AutoUpdaterV2
@@ -67,8 +66,7 @@ namespace AutoUpdaterV2
 
             //清理 1月前的 日志
             ClearLog();
-            string temp = Application.StartupPath;
-            if (temp == autoDownPath)
+            if (Application.StartupPath == autoDownPath)
             {
                 //这里是 主程序的AUTOE更新模块 位子是"C:\Users\UserInfo\AppData\Roaming\AutoUpdateDownloadTemp"，只进行复制操作
                 log.log("-升级主程序位于下载Temp文件夹里,即将开始复制文件");
@@ -146,9 +144,7 @@ namespace AutoUpdaterV2
 
             foreach (DirectoryInfo d in dArr)
             {
-                DirectoryInfo dInfo2 = new DirectoryInfo(d.FullName);
-                DirectoryInfo[] ddArr = dInfo2.GetDirectories();  
-                FileInfo[] fArr3 = dInfo2.GetFiles();             
+                FileInfo[] fArr3 = d.GetFiles();             
 
                 if (fArr3.Length > 0)
                     fArr.AddRange(fArr3);                        
