@@ -293,9 +293,8 @@ namespace AutoUpdaterV2
 
                         //下载文件
                         string filesUrl = serUrl + "\\" + file.FilePath;
-                        string fileName = autoDownPath + @"\" + file.FilePath;
 
-                        if (!downFiles(filesUrl, fileName))
+                        if (!downFiles(filesUrl, filePath))
                         {
                             log.log("-" + file.FilePath + "下载失败");
                             txtMsg.AppendText("\r\n\r\n" + DateTime.Now.ToString() + "-" + file.FilePath + "下载失败");
